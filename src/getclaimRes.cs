@@ -54,7 +54,7 @@ namespace Claim_Digitization
     {
         public string name { get; set; }
         public string value { get; set; }
-        public List<ChildRow> childRows { get; set; }
+        public List<Row> childRows { get; set; }
     }
 
     public class ContactDetail
@@ -107,7 +107,7 @@ namespace Claim_Digitization
 
     public class Note
     {
-        public List<Attribute1> attributes { get; set; }
+        public List<Attribute> attributes { get; set; }
     }
 
     public class Party
