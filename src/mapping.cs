@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Web.Script.Serialization;
 using System.Collections;
+using System.Configuration;
 
 namespace Claim_Digitization
 {
@@ -35,10 +36,10 @@ namespace Claim_Digitization
             // A null RequestInfo or claim id throws here, before the try, so it reaches the caller
             // uncaught.
             string claimNumber = IHX.RequestInfo.Payer_Claim_ID.ToString();
-            string saveandprocess = "https://claims-core.example/BaNCSServicesHL/api/ClaimServices/HealthClaim/13.0/saveAndProcessClaimEvents";
+            string saveandprocess = ConfigurationManager.AppSettings["ClaimsCoreUrl"] + "/BaNCSServicesHL/api/ClaimServices/HealthClaim/13.0/saveAndProcessClaimEvents";
             // The claim number is concatenated without URL encoding, so it must contain only
             // URL-safe characters.
-            string getclaim = "https://claims-core.example/BaNCSServicesHL/api/ClaimServices/HealthClaim/13.0/getClaim?claimNumber="+ claimNumber + "";
+            string getclaim = ConfigurationManager.AppSettings["ClaimsCoreUrl"] + "/BaNCSServicesHL/api/ClaimServices/HealthClaim/13.0/getClaim?claimNumber="+ claimNumber + "";
             try
             {
                 // The claim must be read first: status, reopenIndicator, member attributes and
@@ -155,14 +156,13 @@ namespace Claim_Digitization
                 saveAndProcess.claimdetailAttribute.Add(claimdetailAttribute);
 
 
-                // listOfCovers is built once and re-added per line item, so every entry in the
-                // list points at the same object, which holds the last line's data.
+                // One listOfCovers entry is built per line item.
                 saveAndProcess.listOfCovers = new List<ListOfCover>();
-                listOfCovers = new ListOfCover();
                 for (int i = 0; i < IHX.Digitization.CBD.Digitization_Info.bills.Count; i++)// bill count
                 {
                     for (int j = 0; j < IHX.Digitization.CBD.Digitization_Info.bills[i].bill_details.Count; j++)// bill details
                     {
+                        listOfCovers = new ListOfCover();
                         // Cover attributes are rebuilt per existing cover, and each pass replaces
                         // the list, so only the last cover's values survive.
                         for(int n=0;this.getclaimRes.claimDetail.listOfCovers.Count > n; n++)
