@@ -55,7 +55,7 @@ fi
 
 # The first request compiles the service; wait until it answers.
 for i in $(seq 60); do
-    if curl -s -o /dev/null -m 30 http://127.0.0.1:8090/Service1.svc; then
+    if curl -sf -o /dev/null -m 30 http://127.0.0.1:8090/Service1.svc; then
         break
     fi
     sleep 1
