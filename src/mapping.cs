@@ -171,6 +171,7 @@ namespace Claim_Digitization
                             CoverSetAttribute coverSetAttribute = new CoverSetAttribute();
                             foreach (var item in this.getclaimRes.claimDetail.listOfCovers[n].coverSetAttribute)
                             {
+                                coverSetAttribute = new CoverSetAttribute();
                                 coverSetAttribute.name = "Cover";
                                 if (item.name == "Cover")
                             {
