@@ -53,9 +53,10 @@ if [ "$mode" = test ]; then
     trap stop EXIT
 fi
 
-# The first request compiles the service; wait until it answers.
+# The first request compiles the service; wait until it answers (nginx says 502 until then).
 for i in $(seq 60); do
-    if curl -sf -o /dev/null -m 30 http://127.0.0.1:8090/Service1.svc; then
+    code=$(curl -s -o /dev/null -m 30 -w '%{http_code}' http://127.0.0.1:8090/Service1.svc || true)
+    if [ "$code" != 000 ] && [ "$code" != 502 ]; then
         break
     fi
     sleep 1
