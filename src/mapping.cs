@@ -163,11 +163,11 @@ namespace Claim_Digitization
                     for (int j = 0; j < IHX.Digitization.CBD.Digitization_Info.bills[i].bill_details.Count; j++)// bill details
                     {
                         listOfCovers = new ListOfCover();
-                        // Cover attributes are rebuilt per existing cover, and each pass replaces
-                        // the list, so only the last cover's values survive.
+                        // Each existing cover adds its Cover and Cover Name, followed by the
+                        // line's amounts.
+                        listOfCovers.coverSetAttribute = new List<CoverSetAttribute>();
                         for(int n=0;this.getclaimRes.claimDetail.listOfCovers.Count > n; n++)
                         {
-                            listOfCovers.coverSetAttribute = new List<CoverSetAttribute>();
                             CoverSetAttribute coverSetAttribute = new CoverSetAttribute();
                             foreach (var item in this.getclaimRes.claimDetail.listOfCovers[n].coverSetAttribute)
                             {

@@ -25,13 +25,14 @@ namespace Claim_Digitization.Tests
         }
 
         [Theory]
-        [InlineData("CL1001", "Cover=IPD|Cover Name=In-patient Hospitalisation")]
-        [InlineData("CL1002", "Cover Name=Day Care Treatment|Cover=DAYCARE")]
-        public void EachLineGetsTheClaimsCoverWithItsBillTotalAndNetAmount(string claimNumber, string claimCover)
+        [InlineData("CL1001", new[] { "Cover=IPD|Cover Name=In-patient Hospitalisation" })]
+        [InlineData("CL1002", new[] { "Cover Name=Day Care Treatment|Cover=DAYCARE", "Cover=OPD|Cover Name=Out-patient Treatment" })]
+        public void EachLineGetsEveryClaimCoverWithItsBillTotalAndNetAmount(string claimNumber, string[] claimCovers)
         {
             Digitization.Post(claimNumber);
 
-            Assert.Equal(new[] { claimCover + "|Expected Amount=5400.00|Approved Amount=2900.00", claimCover + "|Expected Amount=5400.00|Approved Amount=", claimCover + "|Expected Amount=850.50|Approved Amount=850.50" },
+            Func<string, string> covers = amounts => string.Join("|", claimCovers.Select(claimCover => claimCover + amounts));
+            Assert.Equal(new[] { covers("|Expected Amount=5400.00|Approved Amount=2900.00"), covers("|Expected Amount=5400.00|Approved Amount="), covers("|Expected Amount=850.50|Approved Amount=850.50") },
                 Digitization.GetClaim(claimNumber).listOfCovers.Select(line => string.Join("|", line.coverSetAttribute.Select(attribute => attribute.name + "=" + attribute.value))));
         }
 
