@@ -449,8 +449,11 @@ namespace Claim_Digitization
             }
             catch (Exception ex)
             {
-                saveprocessreq = ex.Message.ToString();
-                return saveandprocessresponse;
+                response.id = IHX.RequestInfo.IHXAIUID;
+                response.statusCode = "500";
+                response.message = ex.Message.ToString();
+                IHXresponse = new JavaScriptSerializer().Serialize(response);
+                return IHXresponse;
             }
         }
 

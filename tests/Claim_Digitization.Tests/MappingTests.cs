@@ -48,9 +48,12 @@ namespace Claim_Digitization.Tests
         }
 
         [Fact]
-        public void UnknownClaimGetsAnEmptyReplyAndIsNotPosted()
+        public void UnknownClaimGetsAnErrorReplyAndIsNotPosted()
         {
-            Assert.Equal("", Digitization.Post("CL9999"));
+            IHXResponse reply = new JavaScriptSerializer().Deserialize<IHXResponse>(Digitization.Post("CL9999"));
+
+            Assert.Equal("500", reply.statusCode);
+            Assert.Equal(Digitization.IHXAIUID, reply.id);
 
             Hashtable parameters = new Hashtable();
             parameters.Add("@Claim", "%\"claimNumber\":\"CL9999\"%");
