@@ -430,8 +430,7 @@ namespace Claim_Digitization
 
                 saveprocessreq = new JavaScriptSerializer().Serialize(saveAndProcess);
 
-                // The reply is mapped before logging, so logging runs only after a successful post
-                // and mapping.
+                // The reply is mapped before logging, so logging runs only after a successful post.
                 aPI.callApi(saveandprocess, saveprocessreq, out saveandprocessresponse);
                 IHXresponse = responsemapping(saveandprocessresponse, IHX.RequestInfo.IHXAIUID.ToString());
                 ht.Clear();
@@ -474,7 +473,10 @@ namespace Claim_Digitization
             }
             catch (Exception ex)
             {
-                IHXresponse = ex.Message.ToString();
+                response.id = IHXId;
+                response.statusCode = "500";
+                response.message = ex.Message.ToString();
+                IHXresponse = new JavaScriptSerializer().Serialize(response);
                 return IHXresponse;
             }
         }

@@ -69,11 +69,11 @@ namespace Claim_Digitization.Tests
         }
 
         [Fact]
-        public void ResponseMappingReturnsTheErrorTextForAReplyItCannotRead()
+        public void ResponseMappingAnswersAnErrorStatusForAReplyItCannotRead()
         {
             string error = Assert.ThrowsAny<Exception>(() => new JavaScriptSerializer().Deserialize<SaveandProcess_Response>("Service Unavailable")).Message;
 
-            Assert.Equal(error, new mapping().responsemapping("Service Unavailable", "IHX-1"));
+            Assert.Equal(new JavaScriptSerializer().Serialize(new IHXResponse { statusCode = "500", message = error, id = "IHX-1" }), new mapping().responsemapping("Service Unavailable", "IHX-1"));
         }
     }
 }
