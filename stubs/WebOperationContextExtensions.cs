@@ -21,8 +21,6 @@ namespace Claim_Digitization
             message.Properties[WebBodyFormatMessageProperty.Name] = new WebBodyFormatMessageProperty(WebContentFormat.Raw);
             HttpResponseMessageProperty httpResponse = new HttpResponseMessageProperty();
             httpResponse.Headers[HttpResponseHeader.ContentType] = contentType;
-            // Mono fails to write a body of no bytes, so an empty text goes out as no body.
-            httpResponse.SuppressEntityBody = text.Length == 0;
             message.Properties[HttpResponseMessageProperty.Name] = httpResponse;
             return message;
         }
