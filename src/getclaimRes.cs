@@ -24,8 +24,8 @@ namespace Claim_Digitization
         public List<ClaimdetailAttribute1> claimdetailAttribute { get; set; }
         public List<CoverSetAttribute1> coverSetAttribute { get; set; }
         /// <summary>
-        /// Indexed per bill line item; an empty list means no cover attributes are built for any
-        /// line.
+        /// Every cover is read again for each bill line item; an empty list means no cover
+        /// attributes are built for any line.
         /// </summary>
         public List<ListOfCover1> listOfCovers { get; set; }
         public List<object> queryDetails { get; set; }
